@@ -14,7 +14,7 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => pressed.Contains(key);
-        public static bool GetKeyDown(string name) => GetKeyDown(Enum.Parse<KeyCode>(name.Replace(" ", ""), true));
+        public static bool GetKeyDown(string name) => GetKeyDown(Enum.Parse<KeyCode>(name, true));
 
         /// <summary>Holds a key down or lets it go; a key that goes down counts as pressed for that frame.</summary>
         public static void SetKey(KeyCode key, bool down)
