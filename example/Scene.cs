@@ -105,7 +105,7 @@ public class Scene
     static void Border(GameObject parent)
     {
         GameObject border = UI("border", parent);
-        border.AddComponent<GlintUI>().cavasGroup = border.AddComponent<CanvasGroup>();
+        border.AddComponent<GlintUI>().canvasGroup = border.AddComponent<CanvasGroup>();
     }
 
     /// <summary>Does one command; gives a line for an unknown one, else null.</summary>
@@ -211,8 +211,8 @@ public class Scene
         foreach (var (name, g) in borders)
         {
             GlintUI glint = g.GetComponentInChildren<GlintUI>();
-            if (glint.iscliked)
-                sb.AppendLine($"{name} border alpha {glint.cavasGroup.alpha:0.00}");
+            if (glint.ishovered)
+                sb.AppendLine($"{name} border alpha {glint.canvasGroup.alpha:0.00}");
         }
         sb.AppendLine($"player: forward {animator.GetFloat("forward"):0.00} facing {model.transform.forward} velocity {rigid.velocity}");
         return sb.ToString();

@@ -7,7 +7,7 @@ public class AnimatorController : MonoBehaviour
     [SerializeField]
     private Rigidbody rigid;
     private PlayerInput pi;
-    private float forword;
+    private float forward;
     private float speed = 2.0f;
     private float triggerAup;
     private Vector3 planvec;

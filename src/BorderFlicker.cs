@@ -11,14 +11,14 @@ public class BorderFlicker : MonoBehaviour,IPointerEnterHandler,IPointerExitHand
     public void OnPointerEnter(PointerEventData eventData)
     {
         GlintUI glint = GetComponentInChildren<GlintUI>();
-        glint.iscliked = true;
-        glint.cavasGroup.alpha = 1;
+        glint.ishovered = true;
+        glint.canvasGroup.alpha = 1;
     }
     public void OnPointerExit(PointerEventData eventData)
     {
         GlintUI glint = GetComponentInChildren<GlintUI>();
-        glint.iscliked = false;
-        glint.cavasGroup.alpha = 0;
+        glint.ishovered = false;
+        glint.canvasGroup.alpha = 0;
     }
     // Start is called before the first frame update
     void Start()

@@ -27,7 +27,7 @@ public class Inventory : MonoBehaviour
     private float descriptionheight;
     private Vector2 slotsize;
 
-    private JsonData itemEuipData;
+    private JsonData itemEquipData;
 
     public List<GameObject> slots = new List<GameObject>();
     public List<Item> items = new List<Item>();
@@ -58,12 +58,12 @@ public class Inventory : MonoBehaviour
 
         // Needs ItemDatabase to have built its list first, or every lookup yields an id -1 Item.
         // Each entry needs int "id", "amount" and "IndexItem"; the casts throw otherwise.
-        itemEuipData = JsonMapper.ToObject(File.ReadAllText(Application.dataPath + "/StreamingAssets/itemEquip.json"));
-        for (int i = 0; i < itemEuipData.Count; i++)
+        itemEquipData = JsonMapper.ToObject(File.ReadAllText(Application.dataPath + "/StreamingAssets/itemEquip.json"));
+        for (int i = 0; i < itemEquipData.Count; i++)
         {
-            Item tempItem = itemdatabase.FindItembyId((int)itemEuipData[i]["id"]);
+            Item tempItem = itemdatabase.FindItembyId((int)itemEquipData[i]["id"]);
             // An IndexItem outside 0 to 62 creates nothing.
-            CreateNewItem(tempItem, (int)itemEuipData[i]["amount"], (int)itemEuipData[i]["IndexItem"]);
+            CreateNewItem(tempItem, (int)itemEquipData[i]["amount"], (int)itemEquipData[i]["IndexItem"]);
 
         }
 

@@ -11,20 +11,20 @@ public class MergeController : MonoBehaviour
         isMergePattern = false;
     }
     /// <summary>
-    /// id is the target slot index, and the selected stack is poured into it up to stackmax. With
+    /// slotID is the target slot, and the selected stack is poured into it up to stackmax. With
     /// stackmax 10, 7 + 6 leaves 10 and 3, while 4 + 5 gives 9 and removes the selected stack.
     /// </summary>
-    public void MergeItem(int id)
+    public void MergeItem(int slotID)
     {
-        Itemdata mergeDataFirstHand = inv.slots[id].GetComponentInChildren<Itemdata>();
+        Itemdata mergeDataTarget = inv.slots[slotID].GetComponentInChildren<Itemdata>();
         Itemdata mergeDataNow = inv.itemDataByNow;
-        int mergeCount = mergeDataFirstHand.amount + mergeDataNow.amount;
+        int mergeCount = mergeDataTarget.amount + mergeDataNow.amount;
         // Both branches then lift every curtain, clear the selection and leave merge mode.
-        if (mergeCount > mergeDataFirstHand.item.stackmax)
+        if (mergeCount > mergeDataTarget.item.stackmax)
         {
-            mergeDataFirstHand.amount = mergeDataFirstHand.item.stackmax;
-            mergeDataNow.amount = mergeCount - mergeDataFirstHand.item.stackmax;
-            mergeDataFirstHand.GetComponentInChildren<Text>().text = mergeDataFirstHand.amount.ToString();
+            mergeDataTarget.amount = mergeDataTarget.item.stackmax;
+            mergeDataNow.amount = mergeCount - mergeDataTarget.item.stackmax;
+            mergeDataTarget.GetComponentInChildren<Text>().text = mergeDataTarget.amount.ToString();
             mergeDataNow.GetComponentInChildren<Text>().text = mergeDataNow.amount.ToString();
             for (int i = 0; i < inv.items.Count; i++)
             {
@@ -36,9 +36,9 @@ public class MergeController : MonoBehaviour
         }
         else
         {
-            mergeDataFirstHand.amount = mergeCount;
+            mergeDataTarget.amount = mergeCount;
             mergeDataNow.amount = 0;
-            mergeDataFirstHand.GetComponentInChildren<Text>().text = mergeDataFirstHand.amount.ToString();
+            mergeDataTarget.GetComponentInChildren<Text>().text = mergeDataTarget.amount.ToString();
             // Cleared before the deferred Destroy so the slot reads as empty immediately.
             inv.items[mergeDataNow.slotIndex] = new Item();
             Destroy(mergeDataNow.gameObject);

@@ -31,22 +31,22 @@ public class Slotcontroller : MonoBehaviour,IDropHandler,IPointerEnterHandler, I
   
             // Only the items list and slot indexes change here; Itemdata.OnEndDrag moves the
             // dragged object to its new slot afterwards.
-            Itemdata itemdatadroped = eventData.pointerDrag.GetComponent<Itemdata>();
+            Itemdata itemdatadropped = eventData.pointerDrag.GetComponent<Itemdata>();
             //如果单击触发的为空箱体，则将拖拽图标的内容转移到该箱体上，并将拖拽的箱体内容置空
             if (inv.items[slotID].id == -1)
             {
-                inv.items[slotID] = itemdatadroped.item;
-                inv.items[itemdatadroped.slotIndex] = new Item();
-                itemdatadroped.slotIndex = slotID;
+                inv.items[slotID] = itemdatadropped.item;
+                inv.items[itemdatadropped.slotIndex] = new Item();
+                itemdatadropped.slotIndex = slotID;
             }
             //如果点击触发的箱体不为空且单击触发的箱体和拖拽的箱体箱子存放的内容不一样，则需交换，不然将出现响应问题
-            else if (inv.items[slotID].id != -1 && inv.items[slotID].id != itemdatadroped.item.id)
+            else if (inv.items[slotID].id != -1 && inv.items[slotID].id != itemdatadropped.item.id)
             {
                 Item temp = inv.items[slotID];
-                inv.items[slotID] = itemdatadroped.item;
-                inv.items[itemdatadroped.slotIndex] = temp;
-                int tempslot = itemdatadroped.slotIndex;
-                itemdatadroped.slotIndex = slotID;
+                inv.items[slotID] = itemdatadropped.item;
+                inv.items[itemdatadropped.slotIndex] = temp;
+                int tempslot = itemdatadropped.slotIndex;
+                itemdatadropped.slotIndex = slotID;
 
                 // The dragged item is no longer a child here, so the child found is the slot's
                 // existing item, which moves to the vacated slot.
@@ -103,8 +103,8 @@ public class Slotcontroller : MonoBehaviour,IDropHandler,IPointerEnterHandler, I
 
     public void OnPointerEnter(PointerEventData eventData)
     {
-        glint.iscliked = true;
-        glint.cavasGroup.alpha = 1;
+        glint.ishovered = true;
+        glint.canvasGroup.alpha = 1;
         if (inv.items[slotID].id != -1)
         {
             inv.GetItemToShow(slotID, true);
@@ -113,8 +113,8 @@ public class Slotcontroller : MonoBehaviour,IDropHandler,IPointerEnterHandler, I
     }
     public void OnPointerExit(PointerEventData eventData)
     {
-        glint.iscliked = false;
-        glint.cavasGroup.alpha = 0;
+        glint.ishovered = false;
+        glint.canvasGroup.alpha = 0;
         // Hides the tooltip on every exit, including from empty slots.
         inv.GetItemToShow(slotID, false);
     }

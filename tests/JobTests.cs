@@ -144,12 +144,12 @@ public class JobTests
         Assert.Equal(inv.slots[0].transform.position + new Vector3(100 + 32, -(50 + 32), 0), tip.position);
         float low = 1;
         for (int i = 0; i < 100; i++, MonoBehaviour.RunFrame())
-            low = Math.Min(low, glint.cavasGroup.alpha);
+            low = Math.Min(low, glint.canvasGroup.alpha);
         Assert.InRange(low, 0.2f, 0.22f);
-        Assert.True(glint.cavasGroup.alpha > low + 0.1f);
+        Assert.True(glint.canvasGroup.alpha > low + 0.1f);
         Run("exit 0", "enter 2");
         Assert.False(inv.descriptionPanel.activeSelf);
-        Assert.Equal(0, glint.cavasGroup.alpha);
+        Assert.Equal(0, glint.canvasGroup.alpha);
     }
 
     [Fact]
@@ -205,11 +205,11 @@ public class JobTests
         Start();
         Run("right 0", "hover split");
         GlintUI glint = scene.buttons["split"].GetComponentInChildren<GlintUI>();
-        Assert.InRange(glint.cavasGroup.alpha, 0.5f, 0.99f);
+        Assert.InRange(glint.canvasGroup.alpha, 0.5f, 0.99f);
         Run("leave split");
-        Assert.Equal(0, glint.cavasGroup.alpha);
+        Assert.Equal(0, glint.canvasGroup.alpha);
         Run("frames 2");
-        Assert.Equal(0, glint.cavasGroup.alpha);
+        Assert.Equal(0, glint.canvasGroup.alpha);
     }
 
     [Fact]
