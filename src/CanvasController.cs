@@ -12,11 +12,9 @@ public class CanvasController : MonoBehaviour
         //1.箱子大小 800 * 600, 当前宽高比: 1.33333
         float standardWidth = 800;
         float standardHeight = 600;
-        float curWidth = 0.0f;
-        float curHeight = 0.0f;
+        float curWidth = Screen.width;
+        float curHeight = Screen.height;
         float matchStatus = 0.0f;
-        curWidth = Screen.width;
-        curHeight = Screen.height;
         float standardWHRatio = standardWidth / standardHeight;
         float curWHRatio = curWidth / curHeight;
 

@@ -39,9 +39,8 @@ public class GameSave : MonoBehaviour
             if (inv.items[i].id != -1)
             {
                 Itemdata tempData = inv.slots[i].transform.GetChild(0).GetComponent<Itemdata>();
-                itemEquip tempItemEquip = new itemEquip(tempData.slotIndex, tempData.item.id, tempData.item.name, tempData.amount);
 
-                itemEquips.Add(tempItemEquip);
+                itemEquips.Add(new itemEquip(tempData.slotIndex, tempData.item.id, tempData.item.name, tempData.amount));
 
 
 

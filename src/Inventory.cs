@@ -328,12 +328,12 @@ public class Inventory : MonoBehaviour
             Transform tempitem1 = slots[item1].transform.GetChild(0);
             Transform tempitem2 = slots[item2].transform.GetChild(0);
             tempitem1.SetParent(slots[item2].transform);
-            tempitem1.position = tempitem1.transform.parent.position;
+            tempitem1.position = tempitem1.parent.position;
             // First sibling keeps the item at child 0, where the rest of the code looks for a
             // slot's item.
             tempitem1.SetAsFirstSibling();
             tempitem2.SetParent(slots[item1].transform);
-            tempitem2.position = tempitem2.transform.parent.position;
+            tempitem2.position = tempitem2.parent.position;
             tempitem2.SetAsFirstSibling();
 
             tempitem1.GetComponent<Itemdata>().slotIndex = item2;
@@ -348,7 +348,7 @@ public class Inventory : MonoBehaviour
             items[item1] = new Item();
             Transform tempitem1 = slots[item1].transform.GetChild(0);
             tempitem1.SetParent(slots[item2].transform);
-            tempitem1.position = tempitem1.transform.parent.position;
+            tempitem1.position = tempitem1.parent.position;
             tempitem1.SetAsFirstSibling();
             tempitem1.GetComponent<Itemdata>().slotIndex = item2;
             return;
@@ -359,7 +359,7 @@ public class Inventory : MonoBehaviour
             items[item2] = new Item();
             Transform tempitem2 = slots[item2].transform.GetChild(0);
             tempitem2.SetParent(slots[item1].transform);
-            tempitem2.position = tempitem2.transform.parent.position;
+            tempitem2.position = tempitem2.parent.position;
             tempitem2.SetAsFirstSibling();
             tempitem2.GetComponent<Itemdata>().slotIndex = item1;
             return;
@@ -433,13 +433,10 @@ public class Inventory : MonoBehaviour
             Vector2 cellsize = slotPanel.GetComponent<GridLayoutGroup>().cellSize;
             descriptionPanel.transform.position = slots[_itemIndex].transform.position + new Vector3(descriptionwidth / 2f + cellsize.x * 0.5f, -(descriptionheight / 2f + cellsize.y * 0.5f), 0);
 
-            string description = items[_itemIndex].description;
-            int value = items[_itemIndex].value;
-            string name = items[_itemIndex].name;
             // Children 1, 2 and 3 of the panel are the description, price and name texts.
-            descriptionPanel.transform.GetChild(1).GetComponent<Text>().text = description;
-            descriptionPanel.transform.GetChild(2).GetComponent<Text>().text = value.ToString() + "z";
-            descriptionPanel.transform.GetChild(3).GetComponent<Text>().text = name;
+            descriptionPanel.transform.GetChild(1).GetComponent<Text>().text = items[_itemIndex].description;
+            descriptionPanel.transform.GetChild(2).GetComponent<Text>().text = items[_itemIndex].value.ToString() + "z";
+            descriptionPanel.transform.GetChild(3).GetComponent<Text>().text = items[_itemIndex].name;
         }
         else
         {

@@ -21,7 +21,7 @@ public class Itemdata : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHan
             // on the next lines.
             transform.parent.GetComponent<Slotcontroller>().OnPointerExit(eventData);
             transform.position = eventData.position;
-            transform.SetParent(transform.parent.transform.parent);
+            transform.SetParent(transform.parent.parent);
             // With raycasts off, the drop hits the slot under the pointer instead of this item.
             GetComponent<CanvasGroup>().blocksRaycasts = false;
         }

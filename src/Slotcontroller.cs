@@ -51,8 +51,8 @@ public class Slotcontroller : MonoBehaviour,IDropHandler,IPointerEnterHandler, I
                 // The dragged item is no longer a child here, so the child found is the slot's
                 // existing item, which moves to the vacated slot.
                 GetComponentInChildren<Itemdata>().slotIndex = tempslot;
-                transform.GetChild(0).transform.position = inv.slots[tempslot].transform.position;
-                Transform tempTransform = transform.GetChild(0).transform;
+                transform.GetChild(0).position = inv.slots[tempslot].transform.position;
+                Transform tempTransform = transform.GetChild(0);
                 tempTransform.SetParent(inv.slots[tempslot].transform);
                 tempTransform.SetAsFirstSibling();
 

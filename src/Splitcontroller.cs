@@ -65,9 +65,8 @@ public class Splitcontroller : MonoBehaviour
     {
         if (outputCount > 0)
         {
-            Item aa = inv.itemdatabase.FindItembyId(item_id);
             // The new stack is created before the amount is taken from the original stack.
-            inv.CreateNewItem(aa, count, -1);
+            inv.CreateNewItem(inv.itemdatabase.FindItembyId(item_id), count, -1);
             inv.SubItem(item_id, count,item_i);
 
             gameObject.SetActive(false);
